@@ -1,0 +1,12 @@
+using UnityEngine;
+using UnityEngine.Networking;
+public class AmmoPickup : PickUp
+{
+	public string gunId;
+
+	public int ammos;
+
+	public override void PickUpObject (WeaponHandler wh)
+	{
+	}
+}

@@ -1,0 +1,46 @@
+using UnityEngine;
+using UnityEngine.Networking;
+using UnityEngine.UI;
+
+public class HostGame : MonoBehaviour {
+    // Use this for initialization
+    void Start() {
+        networkManager = NetworkManager.singleton;
+        // Start the matchmaker only when the shared NetworkManager has none, keeping any existing
+        // one.
+        if (networkManager.matchMaker == null) {
+            networkManager.StartMatchMaker();
+        }
+        if (MyNetworkManager.Instance.playAsGuest) {
+        }
+    }
+
+    [SerializeField]
+    private string roomName;
+
+    private NetworkManager networkManager;
+
+    /// <summary>
+    /// Default room capacity; a value set in the Inspector overrides it.
+    /// </summary>
+    [SerializeField]
+    private uint roomSize = 6;
+
+    public void SetRoomName(string _name) {
+        Debug.Log(_name);
+        roomName = _name;
+    }
+
+    private void ShowLoading() {
+        loading.SetActive(true);
+        modules.SetActive(false);
+    }
+
+    private void HideLoading() {
+        loading.SetActive(false);
+        modules.SetActive(true);
+    }
+
+    public GameObject modules;
+    public GameObject loading;
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+using System;
+using UnityEngine.Events;
+
+[System.Serializable]
+public class ToggleEvent : UnityEvent<bool>
+{ }
