@@ -8,5 +8,12 @@ public class AmmoPickup : PickUp
 
 	public override void PickUpObject (WeaponHandler wh)
 	{
+		Weapon w = wh.GetWeapon (gunId);
+
+		if (w != null)
+		{
+			w.AddAmmo (ammos);
+			wh.UpdateGunData ();
+		}
 	}
 }

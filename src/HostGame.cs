@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.Networking;
+using UnityEngine.Networking.Match;
 using UnityEngine.UI;
 
 public class HostGame : MonoBehaviour {
@@ -29,6 +30,18 @@ public class HostGame : MonoBehaviour {
     public void SetRoomName(string _name) {
         Debug.Log(_name);
         roomName = _name;
+    }
+
+    public void CreateRoom() {
+        ShowLoading();
+        networkManager.matchMaker.CreateMatch(roomName, roomSize, true, string.Empty, string.Empty, string.Empty, 0, 0, OnMatchCreate);
+    }
+
+    private void OnMatchCreate(bool success, string extendedInfo, MatchInfo matchInfo) {
+        HideLoading();
+        if (success) {
+            networkManager.StartHost(matchInfo);
+        }
     }
 
     private void ShowLoading() {

@@ -12,7 +12,7 @@ public partial class JoinGameAuto : MonoBehaviour {
 
     // Use this for initialization
     void Start(){
-
+        _networkManager = NetworkManager.singleton;
     }
 
     public void StartMatch() {
@@ -124,5 +124,13 @@ public partial class JoinGameAuto : MonoBehaviour {
         _networkManager.StartClient(matchInfo);
     }
 
-    public void OnMatchCreate(bool success, string extendedInfo, MatchInfo matchInfo) { }
+    public void CreateMatch() {
+        _networkManager.matchMaker.CreateMatch("Match", 6, true, string.Empty, string.Empty, string.Empty, 0, 0, OnMatchCreate);
+    }
+
+    public void OnMatchCreate(bool success, string extendedInfo, MatchInfo matchInfo) {
+        if (success) {
+            _networkManager.StartHost(matchInfo);
+        }
+    }
 }

@@ -82,4 +82,14 @@ public class MyNetworkManager : NetworkManager {
 
 	//======================================================================================
 
+	public override void OnServerAddPlayer(NetworkConnection conn, short playerControllerId, NetworkReader extraMessageReader)
+	{
+		// The player is named by the username message that OnClientConnect sends.
+		string name = extraMessageReader.ReadMessage<UnityEngine.Networking.NetworkSystem.StringMessage>().value;
+		base.OnServerAddPlayer(conn, playerControllerId, extraMessageReader);
+		conn.playerControllers[conn.playerControllers.Count - 1].gameObject.GetComponent<PlayerScript>().playerName = name;
+	}
+
+	//======================================================================================
+
 }
