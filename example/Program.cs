@@ -50,7 +50,7 @@ public static class Program
 	//==============================================================================================
 	// Commands
 
-	/// <summary>Runs one typed command, then a frame.</summary>
+	/// <summary>Runs one typed command, then a frame (a press gets one more, to show its result).</summary>
 	public static void Do(string line)
 	{
 		string[] words = line.Trim().Split(new[] { ' ' }, 3);
@@ -59,7 +59,7 @@ public static class Program
 		{
 			case "click": Invoke(FindComponent(arg.Split('.')[0], c => true), arg.Split('.')[1], rest); break;
 			case "type": Engine.All().First(g => g.activeInHierarchy && g.name == arg).GetComponent<InputField>().text = rest; break;
-			case "press": ControlFreak2.CF2Input.Press(arg); break;
+			case "press": ControlFreak2.CF2Input.Press(arg); Engine.Frame(); break;
 			case "hold": ControlFreak2.CF2Input.Hold(arg); break;
 			case "release": ControlFreak2.CF2Input.Release(arg); break;
 			case "axis": ControlFreak2.CF2Input.SetAxis(arg, float.Parse(rest)); break;
