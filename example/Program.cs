@@ -62,7 +62,10 @@ public static class Program
 			case "press": ControlFreak2.CF2Input.Press(arg); Engine.Frame(); break;
 			case "hold": ControlFreak2.CF2Input.Hold(arg); break;
 			case "release": ControlFreak2.CF2Input.Release(arg); break;
-			case "axis": ControlFreak2.CF2Input.SetAxis(arg, float.Parse(rest)); break;
+			case "axis":
+				int cut = line.Trim().LastIndexOf(' ');
+				ControlFreak2.CF2Input.SetAxis(line.Trim().Substring(5, cut - 5), float.Parse(line.Trim().Substring(cut + 1)));
+				break;
 			case "wait": Engine.Run(float.Parse(arg)); break;
 			case "screen": Console.Write(ScreenText()); break;
 			case "offline": Application.internetReachability = NetworkReachability.NotReachable; break;

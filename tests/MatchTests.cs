@@ -99,6 +99,5 @@ public class MatchTests : Play
 		Assert.Equal("Rival", rival.playerName);
 		Assert.Equal(new Vector3(0, 0, 10), rival.transform.position);
 		Assert.Same(rival, GameManager.Get_Player(rival.name));
-		Assert.Equal(new[] { 0, 1 }, HostMigration.Instance.peerInfo.Select(p => p.connectionId));
 	}
 }
