@@ -111,7 +111,7 @@ public class ShootingTests : Play
 	{
 		Weapon gun = Gun();
 		Do("press Fire2", "wait 1");
-		Assert.InRange(Vector3.Distance(gun.aimingPosition, gun.transform.localPosition), 0, 0.01f);
+		Assert.InRange((gun.aimingPosition - gun.transform.localPosition).magnitude, 0, 0.01f);
 		Assert.Equal(gun.aimFov, gun.GetComponentInParent<Camera>().fieldOfView, 1);
 		Assert.False(PlayerCanvas.canvas.crossHair.activeSelf);
 		Do("press Fire2", "wait 1");
