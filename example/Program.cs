@@ -157,15 +157,7 @@ public static class Program
 	// A serialized field, private ones too, as Unity's inspector sets it.
 	static void Set(object target, string field, object value)
 	{
-		for (Type t = target.GetType(); t != null; t = t.BaseType)
-		{
-			FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-			if (f != null)
-			{
-				f.SetValue(target, value);
-				return;
-			}
-		}
+		Engine.Fields(target.GetType(), typeof(object)).First(f => f.Name == field).SetValue(target, value);
 	}
 
 	static ParticleSystem Effect(string name)

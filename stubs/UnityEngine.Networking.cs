@@ -66,13 +66,7 @@ namespace UnityEngine.Networking
 		static FieldInfo[] SyncFields(Type type)
 		{
 			if (!syncFields.TryGetValue(type, out FieldInfo[] fields))
-			{
-				List<FieldInfo> list = new List<FieldInfo>();
-				for (Type t = type; t != typeof(NetworkBehaviour); t = t.BaseType)
-					list.AddRange(t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-						.Where(f => f.IsDefined(typeof(SyncVarAttribute))));
-				syncFields[type] = fields = list.ToArray();
-			}
+				syncFields[type] = fields = Engine.Fields(type, typeof(NetworkBehaviour)).Where(f => f.IsDefined(typeof(SyncVarAttribute))).ToArray();
 			return fields;
 		}
 

@@ -383,10 +383,7 @@ namespace UnityEngine
 				if (on)
 					Enable(b);
 				else if (b.enabled)
-				{
-					Send(b, "OnDisable");
-					b.StopAllCoroutines();
-				}
+					Disable(b);
 			}
 			foreach (Transform t in g.transform.children.ToArray())
 				if (t.gameObject.activeSelf)
@@ -402,6 +399,12 @@ namespace UnityEngine
 			}
 			if (b.enabled)
 				Send(b, "OnEnable");
+		}
+
+		static void Disable(MonoBehaviour b)
+		{
+			Send(b, "OnDisable");
+			b.StopAllCoroutines();
 		}
 
 		static MethodInfo Method(Type type, string name)
@@ -454,10 +457,7 @@ namespace UnityEngine
 			else if (obj is Component c)
 			{
 				if (c is MonoBehaviour b && b.enabled && b.gameObject.activeInHierarchy)
-				{
-					Send(b, "OnDisable");
-					b.StopAllCoroutines();
-				}
+					Disable(b);
 				c.destroyed = true;
 				c.gameObject.components.Remove(c);
 			}
@@ -526,14 +526,17 @@ namespace UnityEngine
 		static FieldInfo[] RefFields(Type type)
 		{
 			if (!refFields.TryGetValue(type, out FieldInfo[] fields))
-			{
-				List<FieldInfo> list = new List<FieldInfo>();
-				for (Type t = type; t != typeof(Component); t = t.BaseType)
-					list.AddRange(t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-						.Where(f => typeof(Object).IsAssignableFrom(f.FieldType) || typeof(Object[]).IsAssignableFrom(f.FieldType)));
-				refFields[type] = fields = list.ToArray();
-			}
+				refFields[type] = fields = Fields(type, typeof(Component))
+					.Where(f => typeof(Object).IsAssignableFrom(f.FieldType) || typeof(Object[]).IsAssignableFrom(f.FieldType)).ToArray();
 			return fields;
+		}
+
+		/// <summary>The instance fields, private ones too, declared from type up to top (not included).</summary>
+		internal static IEnumerable<FieldInfo> Fields(Type type, Type top)
+		{
+			for (Type t = type; t != top; t = t.BaseType)
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					yield return f;
 		}
 	}
 
