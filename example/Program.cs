@@ -57,14 +57,15 @@ public static class Program
 		string arg = words.Length > 1 ? words[1] : "", rest = words.Length > 2 ? words[2] : "";
 		switch (words[0])
 		{
-			case "click": Invoke(FindComponent(arg.Split('.')[0], c => true), arg.Split('.')[1], rest); break;
+			case "click": Invoke(arg, c => true, rest); break;
 			case "type": Engine.All().First(g => g.activeInHierarchy && g.name == arg).GetComponent<InputField>().text = rest; break;
 			case "press": ControlFreak2.CF2Input.Press(arg); Engine.Frame(); break;
 			case "hold": ControlFreak2.CF2Input.Hold(arg); break;
 			case "release": ControlFreak2.CF2Input.Release(arg); break;
 			case "axis":
-				int cut = line.Trim().LastIndexOf(' ');
-				ControlFreak2.CF2Input.SetAxis(line.Trim().Substring(5, cut - 5), float.Parse(line.Trim().Substring(cut + 1)));
+				string axis = arg + " " + rest;
+				int cut = axis.LastIndexOf(' ');
+				ControlFreak2.CF2Input.SetAxis(axis.Substring(0, cut), float.Parse(axis.Substring(cut + 1)));
 				break;
 			case "wait": Engine.Run(float.Parse(arg)); break;
 			case "screen": Console.Write(ScreenText()); break;
@@ -74,7 +75,7 @@ public static class Program
 			case "join": Join(arg); break;
 			case "remote":
 				string[] call = rest.Split(new[] { ' ' }, 2);
-				Invoke(FindComponent(call[0].Split('.')[0], c => c.GetComponent<PlayerScript>().playerName == arg), call[0].Split('.')[1], call.Length > 1 ? call[1] : "");
+				Invoke(call[0], c => c.GetComponent<PlayerScript>().playerName == arg, call.Length > 1 ? call[1] : "");
 				break;
 			case "hostlost": NetworkManager.singleton.OnClientDisconnect(NetworkManager.singleton.client.connection); break;
 			case "": break;
@@ -83,17 +84,15 @@ public static class Program
 		Engine.Frame();
 	}
 
-	static Component FindComponent(string typeName, Func<Component, bool> which)
+	// A UI event or a remote client's command, "Type.Method" on the first active component that which
+	// picks: the words are its arguments, the extra ones joined into the first (so "Player 1 10" gives
+	// "Player 1" and 10).
+	static void Invoke(string typeAndMethod, Func<Component, bool> which, string text)
 	{
-		return Engine.All().Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<Component>())
-			.First(c => c.GetType().Name == typeName && which(c));
-	}
-
-	// A UI event or a remote client's command: the words are its arguments, the extra ones joined into
-	// the first (so "Player 1 10" gives "Player 1" and 10).
-	static void Invoke(Component target, string methodName, string text)
-	{
-		MethodInfo method = target.GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+		string[] names = typeAndMethod.Split('.');
+		Component target = Engine.All().Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<Component>())
+			.First(c => c.GetType().Name == names[0] && which(c));
+		MethodInfo method = target.GetType().GetMethod(names[1], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
 		ParameterInfo[] parameters = method.GetParameters();
 		string[] words = text.Split(' ', StringSplitOptions.RemoveEmptyEntries);
 		int extra = Math.Max(0, words.Length - parameters.Length);
