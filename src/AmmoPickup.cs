@@ -6,7 +6,7 @@ public class AmmoPickup : PickUp
 
 	public int ammos;
 
-	public override void PickUpObject (WeaponHandler wh)
+	public override bool PickUpObject (WeaponHandler wh)
 	{
 		Weapon w = wh.GetWeapon (gunId);
 
@@ -15,5 +15,7 @@ public class AmmoPickup : PickUp
 			w.AddAmmo (ammos);
 			wh.UpdateGunData ();
 		}
+
+		return true;
 	}
 }

@@ -52,6 +52,11 @@ public partial class JoinGameAuto : MonoBehaviour {
             LoginMenu.Instance.ResetAllUIElements();
             LoginMenu.Instance.loadingParent.gameObject.SetActive(false);
         }
+        else {
+            LoginMenu.Instance.HideLoading();
+            LoginMenu.Instance.loginParent.SetActive(true);
+            LoginMenu.Instance.Login_ErrorText.text = response;
+        }
     }
 
     public void Play() {
@@ -104,7 +109,8 @@ public partial class JoinGameAuto : MonoBehaviour {
             }
         }
         else {
-            LoginMenu.Instance.ShowLoading();
+            LoginMenu.Instance.HideLoading();
+            LoginMenu.Instance.Login_ErrorText.text = "Failed To Find Match";
         }
     }
 

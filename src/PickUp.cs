@@ -4,5 +4,5 @@ using UnityEngine.Networking;
 
 public abstract class PickUp : NetworkBehaviour
 {
-	public abstract void PickUpObject (WeaponHandler wh);
+	public abstract bool PickUpObject (WeaponHandler wh);
 }

@@ -166,7 +166,7 @@ public class PlayerFire : NetworkBehaviour {
     {
         if (wManager.currentWeapon.currentBullets <= 0)
         {
-            wManager.tpsViewr.RpcReloadWeapon();
+            CmdNetworkReload();
             wManager.currentWeapon.ReloadWeapon();
             return;
         }

@@ -11,6 +11,7 @@ public class Sniper : Weapon {
 
 	public bool hasScope;
 	Renderer[] renderers;
+	float nextScope;
 	
 	//====================================================================================================
 
@@ -38,14 +39,18 @@ public class Sniper : Weapon {
 	{
 		bool z = aiming && !interacting;
 
-		// A coroutine starts every frame while aimed, so several delayed calls can be queued at
-		// once.
+		// While aimed, one delayed scope is queued at a time; letting go of the aim ends the wait.
 		if(z)
 		{
-			StartCoroutine(OnScoped(z));
+			if(Time.time >= nextScope)
+			{
+				nextScope = Time.time + 0.15f;
+				StartCoroutine(OnScoped(z));
+			}
 		}
 		else
 		{
+			nextScope = 0;
 			OnUnscoped(z);
 		}
 	}
@@ -66,6 +71,9 @@ public class Sniper : Weapon {
 	{
 		// The overlay appears 0.15 seconds after aiming begins.
 		yield return new WaitForSeconds(0.15f);
+
+		if(!aiming || interacting)
+			yield break;
 
 		PlayerCanvas.canvas.SetSniperScope(z);
 

@@ -119,9 +119,8 @@ public class WeaponHandler : NetworkBehaviour
 
 			if (objecInfront && pickInput) 
 			{
-				pickUp.PickUpObject (this);
-
-				CmdDestroyPickupObject (pickUp.gameObject);
+				if (pickUp.PickUpObject (this))
+					CmdDestroyPickupObject (pickUp.gameObject);
 			} 
 		}
 	}
@@ -259,6 +258,10 @@ public class WeaponHandler : NetworkBehaviour
 				currentWeapon.gameObject.SetActive (false);
 
 				DropWeapon ();
+
+				// DropWeapon equips the first weapon still held, which may not be this one.
+				if (currentWeapon != null)
+					currentWeapon.gameObject.SetActive (false);
 			}
 
 			wp.gameObject.SetActive (true);
@@ -278,6 +281,9 @@ public class WeaponHandler : NetworkBehaviour
 	public void ResetWeapon()
 	{
 		EquipeWeapon (initialWeaponID);
+
+		if (currentWeapon == null)
+			return;
 
 		currentWeapon.bulletsLeft = currentWeapon.maxBullets;
 

@@ -19,7 +19,7 @@ public class WeaponPickUp : PickUp
 	
 	//=========================================================================================
 
-	public override void PickUpObject( WeaponHandler Wh)
+	public override bool PickUpObject( WeaponHandler Wh)
 	{
 		Weapon w = Wh.GetWeapon(gunId);
 
@@ -31,7 +31,7 @@ public class WeaponPickUp : PickUp
 			if (w.bulletsLeft >= w.maxBullets)
 			{
 				Debug.Log("Full");
-				return;
+				return false;
 			}
 
 			if (!w.hasWeapon) 
@@ -47,6 +47,7 @@ public class WeaponPickUp : PickUp
 			Wh.UpdateGunData();
 		}
 
+		return true;
 	}
 
 	//=========================================================================================

@@ -90,5 +90,12 @@ public class MenuTests : Play
 		Do("wait 0.1");
 		Assert.Equal("alice", UserAccountManager.PlayerUsername);
 		Assert.False(LoginMenu.Instance.loadingParent.activeSelf);
+
+		PlayerPrefs.SetString("password", "wrong");
+		Program.Boot();
+		Do("click JoinGameAuto.CheckLogin", "wait 0.1");
+		Assert.False(LoginMenu.Instance.loadingParent.activeSelf);
+		Assert.True(LoginMenu.Instance.loginParent.activeSelf);
+		Assert.Equal("PassError", LoginMenu.Instance.Login_ErrorText.text);
 	}
 }

@@ -40,6 +40,7 @@ public class PickupTests : Play
 		Do("press Pick");
 		Assert.Contains("Full", output.ToString());
 		Assert.Equal(120, gun.bulletsLeft);
+		Assert.Single(Lying("MachineGun"));
 	}
 
 	[Fact]

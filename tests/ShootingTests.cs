@@ -127,5 +127,7 @@ public class ShootingTests : Play
 		Do("press Fire2", "wait 0.2");
 		Assert.False(PlayerCanvas.canvas.sniperScope.activeSelf);
 		Assert.True(model.enabled);
+		Do("press Fire2", "wait 0.1", "press Fire2", "wait 0.1");
+		Assert.False(PlayerCanvas.canvas.sniperScope.activeSelf);
 	}
 }
