@@ -41,10 +41,10 @@ public class EffectsManager : MonoBehaviour {
 		effect.Play ();
 	}
 
-	public void StopEffect(ref ParticleSystem effec)
+	public void StopEffect(ref ParticleSystem effect)
 	{
-		if (effec.isPlaying)
-			effec.Stop ();
+		if (effect.isPlaying)
+			effect.Stop ();
 	}
 
 	private ParticleSystem CreateEffect(ParticleSystem effect)

@@ -89,18 +89,18 @@ public partial class JoinGameAuto : MonoBehaviour {
             if (matchList.Count > 0) {
                 Debug.Log("Match List Found");
                 int index = 0;
-                bool isNull = false;
+                bool foundFreeMatch = false;
 
                 // Take the first match with a free slot; if every listed match is full, nothing is
                 // joined or created here.
                 for (int i = 0; i < matchList.Count; i++){
                     if(matchList[i].currentSize < matchList[i].maxSize){
                         index = i;
-                        isNull = true;
+                        foundFreeMatch = true;
                         break;
                     }
                 }
-                if(isNull)
+                if(foundFreeMatch)
                 JoinMatch(matchList[index]);
             }
             else{

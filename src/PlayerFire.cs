@@ -207,11 +207,11 @@ public class PlayerFire : NetworkBehaviour {
                 CmdShootCommand(hit.collider.name, wManager.currentWeapon.gunPower);
                
                 // weapon Damage
-                Health heal = hit.collider.GetComponent<Health>();
+                Health health = hit.collider.GetComponent<Health>();
                 
-                if(heal != null)
+                if(health != null)
                 {
-                    if(heal.isDead == false)
+                    if(health.isDead == false)
                     {
                         PlayerCanvas.canvas.WriteHit("<color=red>Hit</color>", 0.1f);
                     }

@@ -88,15 +88,15 @@ public class Shaker : MonoBehaviour {
 		targetShakeAmount = shakeAmount;
 	}
 
-	public void StartShake(float duration , float am)
+	public void StartShake(float duration , float amount)
 	{
 		startShake = true;
 
 		time = duration;
 
-		amountchange = am;
+		amountchange = amount;
 
-		targetShakeAmount = am;
+		targetShakeAmount = amount;
 	}
 
 }

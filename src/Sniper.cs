@@ -37,37 +37,37 @@ public class Sniper : Weapon {
 	//====================================================================================================
 	void HandleScopeAiming()
 	{
-		bool z = aiming && !interacting;
+		bool scoped = aiming && !interacting;
 
 		// While aimed, one delayed scope is queued at a time; letting go of the aim ends the wait.
-		if(z)
+		if(scoped)
 		{
 			if(Time.time >= nextScope)
 			{
 				nextScope = Time.time + 0.15f;
-				StartCoroutine(OnScoped(z));
+				StartCoroutine(OnScoped(scoped));
 			}
 		}
 		else
 		{
 			nextScope = 0;
-			OnUnscoped(z);
+			OnUnscoped(scoped);
 		}
 	}
 
 	//====================================================================================================
-	void OnUnscoped(bool z)
+	void OnUnscoped(bool scoped)
 	{
-		PlayerCanvas.canvas.SetSniperScope(z);
+		PlayerCanvas.canvas.SetSniperScope(scoped);
 
 		for(int i = 0; i < renderers.Length; i ++)
 		{
-			renderers[i].enabled = !z;
+			renderers[i].enabled = !scoped;
 		}
 	}
 
 	//====================================================================================================
-	IEnumerator OnScoped(bool z )
+	IEnumerator OnScoped(bool scoped )
 	{
 		// The overlay appears 0.15 seconds after aiming begins.
 		yield return new WaitForSeconds(0.15f);
@@ -75,11 +75,11 @@ public class Sniper : Weapon {
 		if(!aiming || interacting)
 			yield break;
 
-		PlayerCanvas.canvas.SetSniperScope(z);
+		PlayerCanvas.canvas.SetSniperScope(scoped);
 
 		for(int i = 0; i < renderers.Length; i ++)
 		{
-			renderers[i].enabled = !z;
+			renderers[i].enabled = !scoped;
 		}
 	}
 

@@ -80,18 +80,18 @@ public class WeaponHandler : NetworkBehaviour
 
 		PlayerCanvas.canvas.SetPickupButton (objecInfront);
 
-		bool sc = false;
+		bool showScore = false;
 
 		if (ControlFreak2.CF2Input.GetKey (KeyCode.Tab) || ControlFreak2.CF2Input.GetButton("Score"))
 		{
-			sc = true;
+			showScore = true;
 		}
 
 		PlayerCanvas.canvas.WriteTime (NetworkedTimer.singleton.timer);
 
 		PlayerCanvas.canvas.ShowPause (pause);
 
-		PlayerCanvas.canvas.ShowScoreBoard (sc);
+		PlayerCanvas.canvas.ShowScoreBoard (showScore);
 
 		if (ControlFreak2.CF2Input.GetButtonDown ("Pause"))
 		{
@@ -104,9 +104,9 @@ public class WeaponHandler : NetworkBehaviour
 	{
 		objecInfront = false;
 
-		Vector3 trans = new Vector3 (Screen.width / 2, Screen.height / 2 , 0);
+		Vector3 screenCenter = new Vector3 (Screen.width / 2, Screen.height / 2 , 0);
 
-		Ray ray = cam.ScreenPointToRay (trans);
+		Ray ray = cam.ScreenPointToRay (screenCenter);
 
 		RaycastHit hit;
 

@@ -44,10 +44,10 @@ public class WeaponSway : MonoBehaviour {
 		moveY = Mathf.Clamp(moveY, -maxAmount, maxAmount);
 		Vector3 finalTilt = new Vector3(0,0,tiltZ);
 
-		Quaternion finalTiltY = Quaternion.Euler(finalTilt);
+		Quaternion finalTiltRotation = Quaternion.Euler(finalTilt);
 
 		transform.localPosition = Vector3.Lerp (transform.localPosition, initialPosition + finalPosition, smoothAmount * Time.deltaTime);
-		transform.localRotation = Quaternion.Slerp (transform.localRotation, initaiRatation * finalTiltY, 1f * Time.deltaTime);
+		transform.localRotation = Quaternion.Slerp (transform.localRotation, initaiRatation * finalTiltRotation, 1f * Time.deltaTime);
 	}
 
 	//====================================================================================================
