@@ -49,8 +49,6 @@ public class EffectsManager : MonoBehaviour {
 
 	private ParticleSystem CreateEffect(ParticleSystem effect)
 	{
-		ParticleSystem effectToReturn = Instantiate (effect);
-
-		return effectToReturn;
+		return Instantiate (effect);
 	}
 }

@@ -51,8 +51,7 @@ public class Health : NetworkBehaviour, IDamageable
         {
             isDead = true;
             Debug.Log(player.transform.name);
-            PlayerScript attackerGO = player;
-            attackerGO.deaths += 1;
+            player.deaths += 1;
 
             player.RpcDie();
         }

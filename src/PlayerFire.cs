@@ -306,7 +306,7 @@ public class PlayerFire : NetworkBehaviour {
                 tiltTimer = 0;
             }
 
-            offSetTilt = Vector3.right * 30 * wManager.currentWeapon.shootTilt.Evaluate(tiltTimer); ;
+            offSetTilt = Vector3.right * 30 * wManager.currentWeapon.shootTilt.Evaluate(tiltTimer);
             fpsCam.transform.localEulerAngles = baseTilt + offSetTilt;
         }
     }

@@ -69,11 +69,11 @@ public class Shaker : MonoBehaviour {
 
 			Vector3 targetPos = basePosition + Random.insideUnitSphere * targetShakeAmount;
 
-			camTransform.transform.localPosition = Vector3.SmoothDamp (camTransform.transform.localPosition, targetPos, ref shakeVelocity, shakeSpeed * Time.deltaTime);
+			camTransform.localPosition = Vector3.SmoothDamp (camTransform.localPosition, targetPos, ref shakeVelocity, shakeSpeed * Time.deltaTime);
 		} 
 		else 
 		{
-			camTransform .transform.localPosition= Vector3.SmoothDamp (camTransform.transform.localPosition, basePosition, ref shakeVelocity, shakeSpeed *  Time.deltaTime);
+			camTransform.localPosition = Vector3.SmoothDamp (camTransform.localPosition, basePosition, ref shakeVelocity, shakeSpeed *  Time.deltaTime);
 		}
 	}
 

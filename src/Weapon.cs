@@ -239,13 +239,11 @@ public class Weapon : MonoBehaviour {
 
         RaycastHit hit;
         
-        bool hitt = Physics.Raycast(ray, out hit, range);
-
-        if (hitt)
+        if (Physics.Raycast(ray, out hit, range))
         {
             // didHit and hitPos are only written on a hit, so callers must initialize them;
             // killShot is never set.
-            didHit = hitt;
+            didHit = true;
             hitPos = hit.point;               
            
             Debug.DrawLine(transform.position, hit.point, Color.red, 0.2f);

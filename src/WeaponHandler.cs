@@ -202,13 +202,11 @@ public class WeaponHandler : NetworkBehaviour
 		if (weaponPickups == null || id < 0 || id >= weaponPickups.Length || weaponPickups [id] == null)
 			return;
 
-		var pickupObj = (GameObject)Instantiate (weaponPickups [id].gameObject, transform.position + (transform.forward * 2f) , Quaternion.identity);
+		GameObject pickupObj = Instantiate (weaponPickups [id].gameObject, transform.position + (transform.forward * 2f) , Quaternion.identity);
 
 		NetworkServer.Spawn (pickupObj);
 
 		WeaponPickUp wp = pickupObj.GetComponent <WeaponPickUp> ();
-
-		NetworkIdentity ni = GetComponent <NetworkIdentity> ();
 
 		wp.ammos = curAmmo;
 	}
@@ -268,11 +266,7 @@ public class WeaponHandler : NetworkBehaviour
 
 			currentWeapon = wp;
 
-			int type = (int)currentWeapon.type;
-
-			string gun_id = currentWeapon.gunID;
-
-			CmdEquipNetworkWeapon (type , gun_id);
+			CmdEquipNetworkWeapon ((int)currentWeapon.type , currentWeapon.gunID);
 
 			UpdateGunData ();
 		}
