@@ -15,19 +15,4 @@ public class PauseMenu : NetworkBehaviour {
     void Start() {
         networkManager = NetworkManager.singleton;
     }
-
-    private void UNetVersion() {
-    }
-
-    /// <summary>
-    /// Writes nothing and reports no change, so this behaviour sends no state over the network.
-    /// </summary>
-    public override bool OnSerialize(NetworkWriter writer, bool forceAll) {
-        bool wroteSyncVar = false;
-
-        return wroteSyncVar;
-    }
-
-    public override void OnDeserialize(NetworkReader reader, bool initialState) {
-    }
 }

@@ -40,8 +40,6 @@ namespace UnityEngine.Networking
 		public bool isLocalPlayer { get { return identity.isLocalPlayer; } }
 
 		public virtual void OnStartServer() { }
-		public virtual bool OnSerialize(NetworkWriter writer, bool initialState) { return false; }
-		public virtual void OnDeserialize(NetworkReader reader, bool initialState) { }
 
 		// As UNet delivers them to a client: for each SyncVar that changed since the last frame, the old
 		// value is put back and the hook is called with the new one.
