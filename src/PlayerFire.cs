@@ -166,8 +166,7 @@ public class PlayerFire : NetworkBehaviour {
     {
         if (wManager.currentWeapon.currentBullets <= 0)
         {
-            CmdNetworkReload();
-            wManager.currentWeapon.ReloadWeapon();
+            Reload();
             return;
         }
 
